@@ -5,7 +5,7 @@ namespace NinjaLock.PatternGeneration {
 	/// The order is meaningful: getMapping slots and getUnitIndex offsets both use these values.
 	/// </summary>
 	public enum UnitType {
-		Shogun, Archer, Shield, Peasant, Samurai, Ninja
+		Shogun, Archer, Shield, Peasant, Samurai, Ninja, None
 	}
 
 }
