@@ -186,8 +186,10 @@ public class ExampleTests {
             while (!game.Screen.Contains("points: 05")) {
                 game.Do(game.Screen.Contains("with ?") ? "trace 0 1" : game.WinningTrace(), "click Next");
             }
+            // The rounds were queued, and no statistics server runs here.
             string end = game.Do("wait 121");
-            Assert.StartsWith("== End ==", end.Split('\n').SkipWhile(line => !line.StartsWith("==")).First());
+            Assert.StartsWith("Statistics not sent", end);
+            Assert.Contains("== End ==", end);
             Assert.Contains("scoreValue: 05\nhighscoreValue: 05", end);
             Assert.StartsWith("== Game ==", game.Do("click Try again"));
         }
