@@ -31,9 +31,9 @@ public static class Example {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             switch (words.FirstOrDefault()) {
                 case "click":
-                    GameObject button = clicks.Keys.FirstOrDefault(b => b.name == string.Join(" ", words.Skip(1)) && Shown(b) && b.GetComponent<Button>().interactable);
+                    Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == string.Join(" ", words.Skip(1)) && b.interactable);
                     if (button != null) {
-                        clicks[button]();
+                        clicks[button.gameObject]();
                     }
                     Frame();
                     break;
@@ -103,15 +103,6 @@ public static class Example {
         started.Clear();
         sceneName = name;
         scenes[name]();
-    }
-
-    private static bool Shown(GameObject gameObject) {
-        for (Transform t = gameObject.transform; t != null; t = t.parent) {
-            if (!t.gameObject.activeSelf) {
-                return false;
-            }
-        }
-        return true;
     }
 
     /// <summary>
