@@ -517,7 +517,7 @@ public class Controller : MonoBehaviour {
 		PlayerPrefs.SetInt ("NowTotal", 0);
 		PlayerPrefs.SetInt ("NowWin", 0);
 		PlayerPrefs.SetInt ("NowSTotal", 0);
-		PlayerPrefs.SetInt ("NowWTotal", 0);
+		PlayerPrefs.SetInt ("NowSWin", 0);
 		PlayerPrefs.Save();
 
 		Application.LoadLevel ("Menu");

@@ -173,7 +173,7 @@ public class EndUI : MonoBehaviour {
 		PlayerPrefs.SetInt ("NowTotal", 0);
 		PlayerPrefs.SetInt ("NowWin", 0);
 		PlayerPrefs.SetInt ("NowSTotal", 0);
-		PlayerPrefs.SetInt ("NowWTotal", 0);
+		PlayerPrefs.SetInt ("NowSWin", 0);
 		PlayerPrefs.Save();
 
 		Application.LoadLevel ("Menu");
@@ -184,7 +184,7 @@ public class EndUI : MonoBehaviour {
 		PlayerPrefs.SetInt ("NowTotal", 0);
 		PlayerPrefs.SetInt ("NowWin", 0);
 		PlayerPrefs.SetInt ("NowSTotal", 0);
-		PlayerPrefs.SetInt ("NowWTotal", 0);
+		PlayerPrefs.SetInt ("NowSWin", 0);
 		PlayerPrefs.Save();
 		
 		Application.LoadLevel ("Game");

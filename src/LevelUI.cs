@@ -52,7 +52,7 @@ public class LevelUI : MonoBehaviour {
 			PlayerPrefs.SetInt ("NowTotal", 0);
 			PlayerPrefs.SetInt ("NowWin", 0);
 			PlayerPrefs.SetInt ("NowSTotal", 0);
-			PlayerPrefs.SetInt ("NowWTotal", 0);
+			PlayerPrefs.SetInt ("NowSWin", 0);
 
 			PlayerPrefs.Save ();
 		}
@@ -164,7 +164,7 @@ public class LevelUI : MonoBehaviour {
 		PlayerPrefs.SetInt ("NowTotal", 0);
 		PlayerPrefs.SetInt ("NowWin", 0);
 		PlayerPrefs.SetInt ("NowSTotal", 0);
-		PlayerPrefs.SetInt ("NowWTotal", 0);
+		PlayerPrefs.SetInt ("NowSWin", 0);
 		PlayerPrefs.Save ();
 		Application.LoadLevel ("Menu");
 	}

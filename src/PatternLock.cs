@@ -136,7 +136,7 @@ public class PatternLock {
 		pattern = new UnitType[9];
 
 		for (int i = 0; i < pattern.Length; i++) {
-			pattern [i] = (UnitType)UnityEngine.Random.Range (0f, 5.9f);
+			pattern [i] = (UnitType)UnityEngine.Random.Range (0, 6);
 		}
 
 		return pattern;

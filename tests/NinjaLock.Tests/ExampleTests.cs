@@ -14,6 +14,10 @@ using Path = System.IO.Path;
 public sealed class Game : IDisposable {
     private readonly Process process;
     public string Screen;
+    /// <summary>
+    /// The unit that each cell background has shown, so that a stealth board can be read as well.
+    /// </summary>
+    private readonly Dictionary<string, UnitType> unitOnBackground = new Dictionary<string, UnitType>();
 
     public Game(string folder = null) {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll")) {
@@ -38,6 +42,9 @@ public sealed class Game : IDisposable {
         string line;
         while (!string.IsNullOrEmpty(line = process.StandardOutput.ReadLine())) {
             lines.Add(line);
+            if (line.StartsWith("cell ") && !line.Contains("with ?")) {
+                unitOnBackground[Background(line)] = Enum.Parse<UnitType>(line.Split(" with ")[1].Split(' ')[1]);
+            }
         }
         return string.Join("\n", lines) + "\n";
     }
@@ -54,13 +61,17 @@ public sealed class Game : IDisposable {
         return Screen;
     }
 
+    private static string Background(string cellLine) {
+        return cellLine.Split(" with ")[0].Split(": ")[1];
+    }
+
     /// <summary>
     /// A path over the shown board that the rules let win: a cell's neighbours are the same on
     /// screen as in the board's own rows.
     /// </summary>
     public string WinningTrace() {
         List<UnitType> units = Screen.Split('\n').Where(line => line.StartsWith("cell "))
-            .Select(line => Enum.Parse<UnitType>(line.Split(' ').Last(word => word != "*"))).ToList();
+            .Select(line => unitOnBackground[Background(line)]).ToList();
         Pattern board = new Pattern(units);
         IEnumerable<List<int>> paths(List<int> path) {
             yield return path;
@@ -202,5 +213,20 @@ public class ExampleTests {
             game.Do("click Chapter 1", "wait 121");
             Assert.Contains("scoreValue: 00\nhighscoreValue: 05", game.Screen);
         }
+    }
+
+    [Fact]
+    public void MenuAfterTimeUpResetsTheStealthWins() {
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        using Game game = new Game(folder);
+        game.StartChapter1();
+        while (!game.Screen.Contains("msg: Stealth")) {
+            game.Do("trace 0 1", "click Next");
+        }
+        game.Do(game.WinningTrace(), "click Next", "wait 121");
+        string prefs = Path.Combine(folder, "PlayerPrefs.txt");
+        Assert.Contains("Level1STW\t1\n", File.ReadAllText(prefs));
+        Assert.StartsWith("== Menu ==", game.Do("click Menu"));
+        Assert.Contains("NowSWin\t0\n", File.ReadAllText(prefs));
     }
 }

@@ -16,7 +16,7 @@ namespace NinjaLock.PatternGeneration {
 
                 // Each record is a 4-byte pattern code, so the chosen record index is multiplied
                 // by 4 to seek.
-                int randomSpot = UnityEngine.Random.Range(0, ((int) fileLength - 1) / 4);
+                int randomSpot = UnityEngine.Random.Range(0, (int) fileLength / 4);
                 int patternCode = 0;
                 using (BinaryReader br = new BinaryReader(ms)) {
                     ms.Seek(randomSpot * 4, SeekOrigin.Begin);

@@ -43,7 +43,7 @@ namespace NinjaLock.PatternGeneration {
                     throw new Exception("Invalid file size.");
                 }
 
-                int randomSpot = random.Next(0, ((int) fileLength - 1) / 4);
+                int randomSpot = random.Next(0, (int) fileLength / 4);
                 int patternCode = 0;
                 using (BinaryReader br = new BinaryReader(stream)) {
                     stream.Seek(randomSpot * 4, SeekOrigin.Begin);
@@ -90,9 +90,12 @@ namespace NinjaLock.PatternGeneration {
                     TimeSpan time = TimeSpan.FromMilliseconds(s.ElapsedMilliseconds);
                     Console.WriteLine("Checked " + checkCount + " patterns." + "Saved " + PatternCodes.Count + " patterns.");
                     Console.WriteLine("Current running time: " + (int) time.TotalMinutes + " minutes " + time.Seconds + " seconds.");
-                    Pattern lastPattern = new Pattern(PatternCodes.Last());
-                    Console.WriteLine("Last saved pattern: " + lastPattern.Units.Aggregate(string.Empty, (text, unit) => text + unit));
-                    displayPath(LongPaths.First(p => checkPath(lastPattern, p)));
+                    // The buffer is empty when nothing was saved since the start or the last dump.
+                    if (PatternCodes.Count > 0) {
+                        Pattern lastPattern = new Pattern(PatternCodes.Last());
+                        Console.WriteLine("Last saved pattern: " + lastPattern.Units.Aggregate(string.Empty, (text, unit) => text + unit));
+                        displayPath(LongPaths.First(p => checkPath(lastPattern, p)));
+                    }
                 }
                 // Periodic dumps bound memory use; each dump clears PatternCodes, so nothing is
                 // written twice.
