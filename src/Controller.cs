@@ -69,8 +69,8 @@ public class Controller : MonoBehaviour {
 	bool patternComplete;
 	bool won;
 
-	GameObject pointerUnit;
-	GameObject holdUnit;
+	GameObject pointerCell;
+	GameObject holdCell;
 
 	private float timeConsumed;
 
@@ -247,7 +247,7 @@ public class Controller : MonoBehaviour {
 					cellID = hit.transform.gameObject.GetComponent<Cell>().ID;
 					currentPositionEntry = hit.transform.gameObject.GetComponent<Cell> ().position;
 
-					pointerUnit = hit.transform.gameObject;
+					pointerCell = hit.transform.gameObject;
 
 					if (firstInput == true) {
 						// A cell is added only if it differs from the last entry, has not been
@@ -258,9 +258,9 @@ public class Controller : MonoBehaviour {
 							userUnit.Add (unitCode);
 							lastPositionEntry = currentPositionEntry;
 
-							holdUnit = pointerUnit;
+							holdCell = pointerCell;
 
-							holdUnit.GetComponent<SpriteRenderer> ().color = new Color (0.75f, 0.75f, 0.75f, 1f);
+							holdCell.GetComponent<SpriteRenderer> ().color = new Color (0.75f, 0.75f, 0.75f, 1f);
 
 							firstInput = false;
 						}
@@ -282,11 +282,11 @@ public class Controller : MonoBehaviour {
 
 						// Highlight moves from the old held cell to the new one. Only the current
 						// end of the path stays grey.
-						holdUnit.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
+						holdCell.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
 
-						holdUnit = pointerUnit;
+						holdCell = pointerCell;
 
-						holdUnit.GetComponent<SpriteRenderer> ().color = new Color (0.75f, 0.75f, 0.75f, 1f);	
+						holdCell.GetComponent<SpriteRenderer> ().color = new Color (0.75f, 0.75f, 0.75f, 1f);	
 					}
 				}
 			}
@@ -319,9 +319,9 @@ public class Controller : MonoBehaviour {
 				}
 
 
-				// holdUnit was set during the drag, because this branch needs userPattern to have
+				// holdCell was set during the drag, because this branch needs userPattern to have
 				// more than one entry.
-				holdUnit.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
+				holdCell.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
 
 				userPatternArray = userPattern.ToArray ();
 				userUnitArray = userUnit.ToArray ();
@@ -403,8 +403,8 @@ public class Controller : MonoBehaviour {
 				userPattern.Clear ();
 				userUnit.Clear ();
 
-				if (holdUnit != null) {
-					holdUnit.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
+				if (holdCell != null) {
+					holdCell.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
 				}
 			}
 		}
@@ -463,10 +463,10 @@ public class Controller : MonoBehaviour {
 	/// This is a linear search of the current path. Paths are at most 9 cells, one per grid
 	/// position.
 	/// </summary>
-	private bool cellVisited (int cellID) {
+	private bool cellVisited (int position) {
 		bool cellVisited = false;
 		foreach (int i in userPattern) {
-			if (i == cellID) {
+			if (i == position) {
 				cellVisited = true;
 				break;
 			}
