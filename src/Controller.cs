@@ -203,9 +203,7 @@ public class Controller : MonoBehaviour {
 			for (int i = 0; i < cellPositions.Length; i++) {
 				GameObject cellInstantiate = (GameObject)Instantiate (cellObjects [patternLock.getMapping((int)pattern[i])], cellPositions [i].transform.position, Quaternion.identity);
 
-				UnitType cu = pattern [i];
-
-				int itemIndex = getUnitIndex (cu, cellInstantiate.GetComponent<Cell> ().cellColor);
+				int itemIndex = getUnitIndex (pattern [i], cellInstantiate.GetComponent<Cell> ().cellColor);
 
 				GameObject item = (GameObject)Instantiate (cellItems [itemIndex], cellPositions [i].transform.position, Quaternion.identity);
 
@@ -325,11 +323,6 @@ public class Controller : MonoBehaviour {
 
 				userPatternArray = userPattern.ToArray ();
 				userUnitArray = userUnit.ToArray ();
-
-				UnitType[] userUnitFinal = new UnitType[userUnitArray.Length];
-				for (int i = 0; i < userUnitArray.Length; i++) {
-					userUnitFinal [i] = (UnitType)userUnitArray [i];
-				}
 
 				// Mirrors the row swap applied to pattern, so the traced positions are checked
 				// against pat in its own indexing. For example, a traced path 0,4,8 is checked as
@@ -481,7 +474,7 @@ public class Controller : MonoBehaviour {
 	private int getUnitIndex(UnitType unit, ColorType color) {
 		int unitMap = (int)unit;
 
-		if ((int)color == 0) {
+		if (color == ColorType.PURPLE) {
 			return unitMap;
 		} else if (color == ColorType.RED) {
 			return unitMap+6;

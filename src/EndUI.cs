@@ -148,7 +148,6 @@ public class EndUI : MonoBehaviour {
 			if (score >= highscore) {
 				highscore = score;
 				PlayerPrefs.SetInt ("Level4Score", highscore);
-				int levelOpened = PlayerPrefs.GetInt ("Levels");
 			}
 
 			if (score < 10) {

@@ -28,13 +28,12 @@ namespace NinjaLock.PatternGeneration {
         /// Kill counters and GotShield are not copied; the checkers reset them before use.
         /// </summary>
         public Path Copy() {
-            Path copy = new Path {
+            return new Path {
                 VisitedMask = VisitedMask,
                 Length = Length,
                 PathListX = PathListX.ToArray(),
                 PathListY = PathListY.ToArray()
             };
-            return copy;
         }
     }
 }

@@ -47,8 +47,7 @@ namespace NinjaLock.PatternGeneration {
                 index++;
             }
 
-            bool result = checkPath(pattern, path, out invalidUnitIndex);
-            return result;
+            return checkPath(pattern, path, out invalidUnitIndex);
         }
 
         /// <summary>
