@@ -38,13 +38,13 @@ public class PatternLock {
 
 				for (int i = 0; i < mappings.Length;) {
 					// Gives 0–14, that is five groups of three consecutive values.
-					int randomAnimalID = (int)UnityEngine.Random.Range (0f, 14.9f);
+					int randomBackgroundID = (int)UnityEngine.Random.Range (0f, 14.9f);
 					bool isUsed = true;
 					// For the chosen slot, isUsed is true only when no earlier slot holds this
 					// exact value. It stays false on a match. This slot does not reserve a group.
 					if (i == colorUnit) {
 						for (int j = 0; j < i; j++) {
-							if (mappings [j] == randomAnimalID) {
+							if (mappings [j] == randomBackgroundID) {
 								isUsed = false;
 								break;
 							}
@@ -53,7 +53,7 @@ public class PatternLock {
 						// Any other slot is rejected when its value falls in a group already
 						// reserved by an earlier non-chosen slot.
 						for (int j = 0; j < usedValues.Count; j++) {
-							if (usedValues [j] == randomAnimalID) {
+							if (usedValues [j] == randomBackgroundID) {
 								isUsed = false;
 								break;
 							}
@@ -61,26 +61,26 @@ public class PatternLock {
 					}
 
 					if (isUsed) {
-						mappings [i] = randomAnimalID;
+						mappings [i] = randomBackgroundID;
 
 						if (i != colorUnit) {
-							if (randomAnimalID == 0 || randomAnimalID == 1 || randomAnimalID == 2) {
+							if (randomBackgroundID == 0 || randomBackgroundID == 1 || randomBackgroundID == 2) {
 								usedValues.Add (0);
 								usedValues.Add (1);
 								usedValues.Add (2);
-							} else if (randomAnimalID == 3 || randomAnimalID == 4 || randomAnimalID == 5) {
+							} else if (randomBackgroundID == 3 || randomBackgroundID == 4 || randomBackgroundID == 5) {
 								usedValues.Add (3);
 								usedValues.Add (4);
 								usedValues.Add (5);
-							} else if (randomAnimalID == 6 || randomAnimalID == 7 || randomAnimalID == 8) {
+							} else if (randomBackgroundID == 6 || randomBackgroundID == 7 || randomBackgroundID == 8) {
 								usedValues.Add (6);
 								usedValues.Add (7);
 								usedValues.Add (8);
-							} else if (randomAnimalID == 9 || randomAnimalID == 10 || randomAnimalID == 11) {
+							} else if (randomBackgroundID == 9 || randomBackgroundID == 10 || randomBackgroundID == 11) {
 								usedValues.Add (9);
 								usedValues.Add (10);
 								usedValues.Add (11);
-							} else if (randomAnimalID == 12 || randomAnimalID == 13 || randomAnimalID == 14) {
+							} else if (randomBackgroundID == 12 || randomBackgroundID == 13 || randomBackgroundID == 14) {
 								usedValues.Add (12);
 								usedValues.Add (13);
 								usedValues.Add (14);

@@ -17,17 +17,17 @@ namespace NinjaLock.PatternGeneration {
         /// each unit, so Shogun and Peasant give "patternsSnPt.bytes".
         /// </summary>
         private static void Main(string[] args) {
-            foreach (List<UnitType> unitSets in new List<List<UnitType>>() {
+            foreach (List<UnitType> unitSet in new List<List<UnitType>>() {
                 new List<UnitType>() {UnitType.Shogun, UnitType.Peasant},
                 new List<UnitType>() {UnitType.Shogun, UnitType.Peasant, UnitType.Samurai},
                 new List<UnitType>() {UnitType.Shogun, UnitType.Peasant, UnitType.Samurai, UnitType.Ninja},
                 new List<UnitType>() {UnitType.Shogun, UnitType.Peasant, UnitType.Samurai, UnitType.Ninja, UnitType.Archer, UnitType.Shield}
             }) {
-                string filepath = "patterns" + unitSets.Aggregate(string.Empty, (acc, u) => acc + u.ToString()[0] + u.ToString()[u.ToString().Length - 1]) + ".bytes";
+                string filepath = "patterns" + unitSet.Aggregate(string.Empty, (acc, u) => acc + u.ToString()[0] + u.ToString()[u.ToString().Length - 1]) + ".bytes";
                 Console.WriteLine("Initiating pattern generation for " + filepath);
                 // Deleted first because dumpPatternsToFile appends to any existing file.
                 File.Delete(filepath);
-                generatePatternsFile(filepath, unitSets);
+                generatePatternsFile(filepath, unitSet);
                 Console.WriteLine("Finished generating " + filepath + ". Example patterns:");
                 for (int i = 0; i < 10; i++) {
                     Pattern p = getPatternFromFile(filepath);
