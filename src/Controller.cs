@@ -36,9 +36,6 @@ public class Controller : MonoBehaviour {
 	List<int> userPattern;
 	List<int> userUnit;
 
-	int[] userPatternArray;
-	int[] userUnitArray;
-
 	Touch touch;
 
 	bool drawPattern;
@@ -320,9 +317,6 @@ public class Controller : MonoBehaviour {
 				// holdCell was set during the drag, because this branch needs userPattern to have
 				// more than one entry.
 				holdCell.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
-
-				userPatternArray = userPattern.ToArray ();
-				userUnitArray = userUnit.ToArray ();
 
 				// Mirrors the row swap applied to pattern, so the traced positions are checked
 				// against pat in its own indexing. For example, a traced path 0,4,8 is checked as
